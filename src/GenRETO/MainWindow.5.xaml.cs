@@ -3,24 +3,18 @@ using System.Data.Common;
 using System.Security.AccessControl;
 using Microsoft.VisualBasic;
 using Microsoft.CSharp.RuntimeBinder;
-using Modelo;
 using Microsoft.Win32;
 using JalviRen;
 using FileHelpers;
 using FileHelpers.Events;
-using FileHelpers.RunTime;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using static JalviRen.GB;
 using System.Linq;
 using ClosedXML.Excel;
-using EFModelos;
-using GenRETO.Utils;
 
-using MODDatos;
 
-using Utils;
 
 
 
