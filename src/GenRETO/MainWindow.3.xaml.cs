@@ -57,7 +57,7 @@ namespace GenRETO
             string sTexto = "Proceso finalizado con éxito";
             if(ListaErrores.Count > 0)
             {
-                sTexto = "Hay errores en el traspaso de los datos. Por favor , revise el fichero llamado ErroresRETO.txt. ";
+                sTexto = "Hay errores en el traspaso de los datos. Por favor , revise el fichero llamado Errores RETO.txt. ";
             }
             if(ListaCSV.Count == 0)
             {
