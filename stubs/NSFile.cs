@@ -59,7 +59,7 @@ namespace NSNFileControL
 
         /// <summary>
         /// Keeps the records that meet every "field op value" condition joined by "and". "=" compares
-        /// the trimmed text; "=>" (at least) and "<=" compare dd/mm/yy dates as dates, other values as text.
+        /// the trimmed text; ">=" (at least) and "<=" compare dd/mm/yy dates as dates, other values as text.
         /// </summary>
         public void Filter(string condition)
         {
@@ -114,7 +114,7 @@ namespace NSNFileControL
 
         private Func<string[], bool> Condition(string text)
         {
-            Match parts = Regex.Match(text, @"^\s*(.+?)\s*(=>|<=|=)\s*(.*?)\s*$");
+            Match parts = Regex.Match(text, @"^\s*(.+?)\s*(>=|<=|=)\s*(.*?)\s*$");
             if (!parts.Success)
             {
                 throw new ArgumentException("Condición no válida: " + text);
@@ -126,7 +126,7 @@ namespace NSNFileControL
             {
                 return r => r[field].Trim() == value;
             }
-            int sign = op == "=>" ? 1 : -1;
+            int sign = op == ">=" ? 1 : -1;
             return r => sign * Compare(r[field].Trim(), value) >= 0;
         }
 

@@ -14,7 +14,7 @@ namespace GenRETO
             string separador = ";";
 
             var salida = (NSNFileControL.NSFile)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("242E2B4E-1A41-4DE1-9809-E37D9B444E08")));
-            fitap.Filter("fecha => '" + clDfecha.Text  +"' and fecha <= '" + clHfecha.Text +"'" );
+            fitap.Filter("fecha >= '" + clDfecha.Text  +"' and fecha <= '" + clHfecha.Text +"'" );
             fitap.MoveFirst();
 
             ListaCSV.Add("RT0001");

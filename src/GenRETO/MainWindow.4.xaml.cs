@@ -35,7 +35,7 @@ namespace GenRETO
                     codcta = "codigo proveedor";
                 }
 
-                ficasto.Filter("fecha => '" + clDfecha.Text + "' and fecha <= '" + clHfecha.Text + "'");
+                ficasto.Filter("fecha >= '" + clDfecha.Text + "' and fecha <= '" + clHfecha.Text + "'");
                 ficasto.MoveFirst();
                 while (!ficasto.Eof)
                 {
