@@ -64,7 +64,7 @@ namespace GenRETO
 
                                 salida = apunt;
 
-                                filtro = "tipo = " + tipo + " and numero factura = " + documento;
+                                filtro = "tipo = '" + tipo + "' and numero factura = " + documento;
                             }
                             break;
                         case "C":
@@ -73,7 +73,7 @@ namespace GenRETO
                                 _unidad = "unidades";
                                 _tipomov = "11";
                                 salida = ppunt;
-                                filtro = "tipo = " + tipo + " and num.factura = " + documento;
+                                filtro = "tipo = '" + tipo + "' and num.factura = " + documento;
 
                             }
                             break;

@@ -96,7 +96,7 @@ namespace GenRETO
                                         autor = "E";
                                     }
                                 }
-                                fitap.Filter("tipo VCT = " + tip + " and tipo =  " + abc + " and documento = " + def);
+                                fitap.Filter("tipo VCT = '" + tip + "' and tipo =  '" + abc + "' and documento = " + def);
                                 if (fitap.RecordCount.Equals(0))
                                 {
                                     fitap.AddNew();
