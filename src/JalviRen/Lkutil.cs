@@ -44,7 +44,7 @@ namespace JalviRen
                             {
                                 control = control + ":";
                                 (ctrl as System.Windows.Controls.TextBox).Text = control.Trim();
-                                (ctrl as System.Windows.Controls.TextBox).SelectionStart = (ctrl as System.Windows.Controls.TextBox).SelectionStart + 1;
+                                (ctrl as System.Windows.Controls.TextBox).SelectionStart = selectStart + 1;
                             }
                             // With the caret at lgth the field is full, so the digit beeps and
                             // returns true. Example: lgth 8 and caret 8.
