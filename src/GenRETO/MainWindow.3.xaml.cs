@@ -31,6 +31,7 @@ namespace GenRETO
             catch (Exception ex)
             {
                 MessageBox.Show("Problema con el fichero  " + FicheroCSV + " " + ex.Message);
+                ListaErrores.Add("Problema con el fichero  " + FicheroCSV + " " + ex.Message);
             }
 
             if(ListaErrores.Count > 0)
