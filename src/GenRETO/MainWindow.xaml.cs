@@ -185,6 +185,7 @@ namespace GenRETO
             alma2.CloseDB();
             fitap.CloseDB();
             autor.CloseDB();
+            trspt.CloseDB();
         }
 
     }
