@@ -80,7 +80,7 @@ namespace GenRETO
                     }
                     string _control = "1";
                     string _fecha = fecha.Substring(0, 6) + "20" + fecha.Substring(6, 2);
-                    string _nifemi = NIFMyEMpreSa;
+                    string _nifemi = NIFMyEmpresa;
                     string _ropoemi = RopoMyEmpresa;
                     string _nifdes = "";
                     string _ropodes = "";

@@ -25,7 +25,7 @@ namespace GenRETO
         private string tiposRectificativas = "G";
         private string FicheroCSV = "";
         private string FicheroERR = "";
-        private string NIFMyEMpreSa = "";
+        private string NIFMyEmpresa = "";
         private string RopoMyEmpresa = "";
         private List<string> ListaErrores = new List<string>();
         private List<string> ListaCSV = new List<string>();
@@ -54,28 +54,27 @@ namespace GenRETO
 
         private void ConfiguracionGeneral()
         {
-            string DireccionDelaEMpresa = "";
-            string IniciasdeLaEmpresa = "";
-            string NombredeLaEMpresa = "";
-            string DireccionEXterna = "";
+            string DireccionDeLaEmpresa = "";
+            string InicialesDeLaEmpresa = "";
+            string NombreDeLaEmpresa = "";
+            string DireccionExterna = "";
 
             Util UtilGeneral = new Util();
-            Util myUTIL = UtilGeneral;
-            Int16 Empresa = new short();
+            Int16 Empresa = 0;
 
 
-            myUTIL.LocalizaEMpresa(ref Empresa, ref DireccionDelaEMpresa, ref DireccionEXterna, ref IniciasdeLaEmpresa, ref NombredeLaEMpresa);
+            UtilGeneral.LocalizaEMpresa(ref Empresa, ref DireccionDeLaEmpresa, ref DireccionExterna, ref InicialesDeLaEmpresa, ref NombreDeLaEmpresa);
 
-            GB.Direc = DireccionDelaEMpresa;
-            GB.Comun = IniciasdeLaEmpresa;
-            GB.Namem = NombredeLaEMpresa;
-            GB.Direx = DireccionEXterna;
+            GB.Direc = DireccionDeLaEmpresa;
+            GB.Comun = InicialesDeLaEmpresa;
+            GB.Namem = NombreDeLaEmpresa;
+            GB.Direx = DireccionExterna;
 
             this.lblEmpresa.Content = GB.Comun + " , " + GB.Namem;
 
             IniFile myiniFile = new IniFile(GB.Direc + "\\GES00NET" + GB.Comun + ".INI");
 
-            NIFMyEMpreSa = myiniFile.Read("10", "EMPRESA");
+            NIFMyEmpresa = myiniFile.Read("10", "EMPRESA");
             RopoMyEmpresa = myiniFile.Read("14", "EMPRESA");
 
             string cadActBultos = myiniFile.Read("bultos", "RETO");
