@@ -14,7 +14,7 @@ namespace GenRETO
         {
             AbrirFicherosDB();
             NSNFileControL.NSFile ficasto = new NSNFileControL.NSFile();
-            string fnup = "";
+            string campoFactura = "";
             string tip = "";
             string codcta = "";
 
@@ -23,14 +23,14 @@ namespace GenRETO
                 if (i.Equals(0))
                 {
                     ficasto = apunt;
-                    fnup = "numero factura";
+                    campoFactura = "numero factura";
                     codcta = "codigo cliente";
                 }
 
                 else
                 {
                     ficasto = ppunt;
-                    fnup = "num.factura";
+                    campoFactura = "num.factura";
                     tip = "C";
                     codcta = "codigo proveedor";
                 }
@@ -51,19 +51,19 @@ namespace GenRETO
                             artic.Filter("codigo del articulo = " + codigo);
                             if (artic.RecordCount > 0)
                             {
-                                string abc = Strings.Trim(ficasto.get_Fields("tipo"));
-                                string def = Strings.Trim(ficasto.get_Fields(fnup));
+                                string tipoApunte = Strings.Trim(ficasto.get_Fields("tipo"));
+                                string documento = Strings.Trim(ficasto.get_Fields(campoFactura));
                                 string fecha = Strings.Trim(ficasto.get_Fields("fecha"));
                                 string ropo = "";
                                 string codaut = "";
-                                string autor = "E";
+                                string tipoAutorizado = "E";
                                 cod = Strings.Trim(ficasto.get_Fields(codcta));
                                 if (i.Equals(0))
                                 {
-                                    if (abc.Equals("Q"))
+                                    if (tipoApunte.Equals("Q"))
                                     {
                                         tip = "T";
-                                        autor = "E";
+                                        tipoAutorizado = "E";
                                     }
                                     else
                                     {
@@ -72,14 +72,14 @@ namespace GenRETO
                                         if (fitcl.RecordCount > 0)
                                         {
                                             ropo = Strings.Trim(fitcl.get_Fields("numero ropo"));
-                                            autor = "E";
+                                            tipoAutorizado = "E";
                                         }
                                         if (string.IsNullOrEmpty(ropo))
                                         {
                                             this.autor.Filter("codigo cliente = " + cod);
                                             if (this.autor.RecordCount > 0)
                                             {
-                                                autor = "P";
+                                                tipoAutorizado = "P";
                                                 ropo = Strings.Trim(this.autor.get_Fields("ropo"));
                                                 codaut = Strings.Trim(this.autor.get_Fields("codigo autorizado"));
                                             }
@@ -93,18 +93,18 @@ namespace GenRETO
                                     if (fitpr.RecordCount > 0)
                                     {
                                         ropo = Strings.Trim(fitpr.get_Fields("numero ropo"));
-                                        autor = "E";
+                                        tipoAutorizado = "E";
                                     }
                                 }
-                                fitap.Filter("tipo VCT = '" + tip + "' and tipo =  '" + abc + "' and documento = " + def);
+                                fitap.Filter("tipo VCT = '" + tip + "' and tipo =  '" + tipoApunte + "' and documento = " + documento);
                                 if (fitap.RecordCount.Equals(0))
                                 {
                                     fitap.AddNew();
                                     fitap.set_Fields("tipo vct", tip);
-                                    fitap.set_Fields("tipo", abc);
-                                    fitap.set_Fields("documento", def);
+                                    fitap.set_Fields("tipo", tipoApunte);
+                                    fitap.set_Fields("documento", documento);
                                     fitap.set_Fields("fecha", fecha);
-                                    fitap.set_Fields("tipo autorizado", autor);
+                                    fitap.set_Fields("tipo autorizado", tipoAutorizado);
                                     fitap.set_Fields("codigo cliente", cod);
                                     fitap.set_Fields("codigo autorizado", codaut);
                                     fitap.set_Fields("ropo", ropo);
@@ -116,7 +116,7 @@ namespace GenRETO
                                     if (string.IsNullOrEmpty(tipo))
                                     {
                                         fitap.Edit();
-                                        fitap.set_Fields("tipo autorizado", autor.ToString());
+                                        fitap.set_Fields("tipo autorizado", tipoAutorizado);
                                         fitap.Update();
                                     }
                                 }
