@@ -42,9 +42,9 @@ namespace GenRETO
                 var _cpoblacion = "";
                 var _cprovincia = "";
 
-                var tes = tiposRectificativas.Contains(tipo);
+                var esRectificativa = tiposRectificativas.Contains(tipo);
 
-                if (!tes)
+                if (!esRectificativa)
                 {
                     var empresa = lblEmpresa.Content.ToString();
 
@@ -494,14 +494,14 @@ namespace GenRETO
                                                     SetFallo(1, codart);
                                                 }
 
-                                                double importeAnt = 0;
-                                                double importeNeto = 0;
+                                                double cantidadTotal = 0;
+                                                double pesoNum = 0;
                                                 double cantidad = 0;
                                                 string bultos = "";
-                                                double importeUnitario = 0;
+                                                double unidadesNum = 0;
 
                                                 cantidad = Convert.ToDouble(_unidades2);
-                                                importeNeto = Convert.ToDouble(_peso2);
+                                                pesoNum = Convert.ToDouble(_peso2);
 
                                                 bultos = Convert.ToString(artic.Fields["bultos"]);
 
@@ -517,17 +517,17 @@ namespace GenRETO
 
                                                 if (activXbultos)
                                                 {
-                                                    importeUnitario = cantidad / bultosNum;
-                                                    importeAnt = importeUnitario * importeNeto;
-                                                    _unidades2 = Convert.ToString(importeUnitario);
+                                                    unidadesNum = cantidad / bultosNum;
+                                                    cantidadTotal = unidadesNum * pesoNum;
+                                                    _unidades2 = Convert.ToString(unidadesNum);
                                                 }
                                                 else
                                                 {
-                                                    importeAnt = cantidad * importeNeto;
+                                                    cantidadTotal = cantidad * pesoNum;
 
                                                 }
 
-                                                _cantidad2 = Convert.ToString(importeAnt);
+                                                _cantidad2 = Convert.ToString(cantidadTotal);
                                                 _cantidad2 = _cantidad2.Replace(",", ".");
 
                                                 ListaCSV.Add(_control2 + separador + _nroregistro2 + separador + _detalle2 + separador + _lote2 + separador + _peso2 + separador + _tipomedida2 + separador + _unidades2 + separador + _cantidad2 + separador + _epigrafe2 + separador + _denominacioncomun2 + separador + _usotipo2 + separador);
@@ -661,12 +661,12 @@ namespace GenRETO
                                                             }
                                                         }
 
-                                                        double importeAnt = 0;
-                                                        double importeNeto = 0;
+                                                        double cantidadTotal = 0;
+                                                        double pesoNum = 0;
                                                         string bultos = "";
-                                                        double importeUnitario = 0;
+                                                        double unidadesNum = 0;
 
-                                                        importeNeto = Convert.ToDouble(_peso2);
+                                                        pesoNum = Convert.ToDouble(_peso2);
 
                                                         bultos = Convert.ToString(artic.Fields["bultos"]);
 
@@ -682,17 +682,17 @@ namespace GenRETO
 
                                                         if (activXbultos)
                                                         {
-                                                            importeUnitario = cantidad / bultosNum;
-                                                            importeAnt = importeUnitario * importeNeto;
-                                                            _unidades2 = Convert.ToString(importeUnitario);
+                                                            unidadesNum = cantidad / bultosNum;
+                                                            cantidadTotal = unidadesNum * pesoNum;
+                                                            _unidades2 = Convert.ToString(unidadesNum);
                                                         }
                                                         else
                                                         {
-                                                            importeAnt = cantidad * importeNeto;
+                                                            cantidadTotal = cantidad * pesoNum;
 
                                                         }
 
-                                                        _cantidad2 = Convert.ToString(importeAnt);
+                                                        _cantidad2 = Convert.ToString(cantidadTotal);
                                                         _cantidad2 = _cantidad2.Replace(",", ".");
 
                                                         ListaCSV.Add(_control2 + separador + _nroregistro2 + separador + _detalle2 + separador + _lote2 + separador + _peso2 + separador + _tipomedida2 + separador + _unidades2 + separador + _cantidad2 + separador + _epigrafe2 + separador + _denominacioncomun2 + separador + _usotipo2 + separador);
