@@ -53,8 +53,8 @@ namespace GenRETO
 			//Comprueba el rango de fechas y máximos
 
 			TextBox clPadre = sender as TextBox;
-			int mi = 0;
-			int ma = 0;
+			int tipo = 0;
+			int longitud = 0;
 
 
 
@@ -64,12 +64,12 @@ namespace GenRETO
 			{
 
 				case "cldfecha":
-					mi = 5;
-					ma = 8;
+					tipo = 5;
+					longitud = 8;
 					break;
 				case "clhfecha":
-					mi = 5;
-					ma = 8;
+					tipo = 5;
+					longitud = 8;
 					break;
 			}
 
@@ -102,8 +102,8 @@ namespace GenRETO
 				KeyConverter kc = new KeyConverter();
 				var key = kc.ConvertToString(e.Key).Replace("NumPad", "");
 				Lkutil lk = new Lkutil();
-				bool noefigura = lk.PantX(clPadre, mi, ma, key);
-				if (noefigura)
+				bool teclaRechazada = lk.PantX(clPadre, tipo, longitud, key);
+				if (teclaRechazada)
 				{
 					e.Handled = true;
 					return;
@@ -206,7 +206,7 @@ namespace GenRETO
 
 		}
 
-        private void Bot_Click(object sender, RoutedEventArgs e)
+        private void botConfiguracion_Click(object sender, RoutedEventArgs e)
         {
             GenRETO.Windows.Configuracion cfg = new GenRETO.Windows.Configuracion();
 			cfg.WindowStartupLocation = WindowStartupLocation.CenterScreen;
