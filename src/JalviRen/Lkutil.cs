@@ -95,7 +95,7 @@ namespace JalviRen
                             {
                                 try
                                 {
-                                    DateTime Cdate = DateTime.Parse(control.Trim());
+                                    DateTime.Parse(control.Trim());
                                 }
                                 catch
                                 {
